@@ -1,0 +1,61 @@
+// Unity's part: builds a scene of src/'s scripts on the engine stand-in and runs it on typed commands.
+using System;
+using System.Linq;
+using UnityEngine;
+
+public static class Scenes {
+	public static void Main (string[] args) {
+		Build(args[0]);
+		string line;
+		while ((line = Console.ReadLine()) != null) {
+			Run(line);
+			Engine.Show();
+		}
+	}
+
+	public static void Run (string line) {
+		string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length > 0 && words[0] == "click") {
+			Engine.Click(line.Trim().Substring(5).Trim());
+			Engine.Frame();
+			return;
+		}
+		int count = 1;
+		if (words.Length > 0 && int.TryParse(words[^1], out count))
+			words = words[..^1];
+		else
+			count = 1;
+		for (int i = 0; i < count; i++)
+			Engine.Frame(words);
+		if (words.Length > 0)
+			Engine.Frame();
+	}
+
+	public static void Build (string scene) {
+		Engine.Reset();
+		if (scene == "walker")
+			Walker();
+		else
+			throw new ArgumentException("no scene " + scene);
+	}
+
+	static GameObject Make (string name, GameObject parent, params Type[] components) {
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent?.transform;
+		foreach (Type c in components)
+			go.AddComponent(c);
+		return go;
+	}
+
+	static void MainCamera () {
+		Make("Main Camera", null, typeof(Camera), typeof(CameraControls)).transform.position = new Vector3(0, 8, -7);
+	}
+
+	static void Walker () {
+		GameObject player = Make("Player", null, typeof(Controls));
+		Make("Leg1", player, typeof(Leg), typeof(Animation)).transform.position = new Vector3(0, 0, 0.5f);
+		Make("Leg2", player, typeof(Leg), typeof(Animation)).transform.position = new Vector3(0, 0, -0.5f);
+		Make("Cube", player, typeof(Renderer)).transform.position = new Vector3(0, 1, 0);
+		MainCamera();
+	}
+}
