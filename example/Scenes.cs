@@ -35,6 +35,10 @@ public static class Scenes {
 		Engine.Reset();
 		if (scene == "walker")
 			Walker();
+		else if (scene == "vehicle")
+			Vehicle(typeof(PlayerControls2), "Wheel1", "Wheel2", "Wheel3", "Wheel4");
+		else if (scene == "cart")
+			Vehicle(typeof(PlayerControls), "Box", "Wheels");
 		else
 			throw new ArgumentException("no scene " + scene);
 	}
@@ -56,6 +60,16 @@ public static class Scenes {
 		Make("Leg1", player, typeof(Leg), typeof(Animation)).transform.position = new Vector3(0, 0, 0.5f);
 		Make("Leg2", player, typeof(Leg), typeof(Animation)).transform.position = new Vector3(0, 0, -0.5f);
 		Make("Cube", player, typeof(Renderer)).transform.position = new Vector3(0, 1, 0);
+		MainCamera();
+	}
+
+	static void Vehicle (Type controls, params string[] parts) {
+		InstantiateControl choice = (InstantiateControl)Make("_Controller", null).AddComponent(typeof(InstantiateControl));
+		choice.prefBodies = new[] { Engine.Prefab(Make("Body0", null, typeof(Renderer))), Engine.Prefab(Make("Body1", null, typeof(Renderer))) };
+		GameObject chassis = Make("Chassis", null, controls);
+		foreach (string part in parts)
+			Make(part, chassis, typeof(Renderer));
+		choice.prefWheels = new[] { Engine.Prefab(chassis) };
 		MainCamera();
 	}
 }

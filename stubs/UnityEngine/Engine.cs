@@ -51,10 +51,10 @@ public static class Engine {
 			b.started = true;
 			b.Call("Start");
 		}
-		foreach (MonoBehaviour b in Live<MonoBehaviour>())
+		foreach (MonoBehaviour b in Live<MonoBehaviour>().Where(b => b.started))
 			b.Call("Update");
 		drawn.Clear();
-		foreach (MonoBehaviour b in Live<MonoBehaviour>())
+		foreach (MonoBehaviour b in Live<MonoBehaviour>().Where(b => b.started))
 			b.Call("OnGUI");
 		foreach (Routine r in routines.ToList())
 			if (r.frame < frame && time >= r.until)
