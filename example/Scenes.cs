@@ -39,6 +39,10 @@ public static class Scenes {
 			Vehicle(typeof(PlayerControls2), "Wheel1", "Wheel2", "Wheel3", "Wheel4");
 		else if (scene == "cart")
 			Vehicle(typeof(PlayerControls), "Box", "Wheels");
+		else if (scene == "robot")
+			Robots();
+		else if (scene == "test")
+			Test();
 		else
 			throw new ArgumentException("no scene " + scene);
 	}
@@ -49,6 +53,10 @@ public static class Scenes {
 		foreach (Type c in components)
 			go.AddComponent(c);
 		return go;
+	}
+
+	static GameObject Placeholder (string name) {
+		return Engine.Prefab(Make(name, null, typeof(Renderer)));
 	}
 
 	static void MainCamera () {
@@ -65,11 +73,30 @@ public static class Scenes {
 
 	static void Vehicle (Type controls, params string[] parts) {
 		InstantiateControl choice = (InstantiateControl)Make("_Controller", null).AddComponent(typeof(InstantiateControl));
-		choice.prefBodies = new[] { Engine.Prefab(Make("Body0", null, typeof(Renderer))), Engine.Prefab(Make("Body1", null, typeof(Renderer))) };
+		choice.prefBodies = new[] { Placeholder("Body0"), Placeholder("Body1") };
 		GameObject chassis = Make("Chassis", null, controls);
 		foreach (string part in parts)
 			Make(part, chassis, typeof(Renderer));
 		choice.prefWheels = new[] { Engine.Prefab(chassis) };
 		MainCamera();
+	}
+
+	static void Robots () {
+		GameObject robot = Make("Robot", null, typeof(Animation));
+		Make("Torso", robot, typeof(Renderer)).transform.position = new Vector3(0, 2, 0);
+		Make("Head", robot, typeof(Renderer)).transform.position = new Vector3(0, 3, 0);
+		Make("LegL", robot, typeof(Renderer)).transform.position = new Vector3(-0.5f, 1, 0);
+		Make("LegR", robot, typeof(Renderer)).transform.position = new Vector3(0.5f, 1, 0);
+		Robot parts = (Robot)robot.AddComponent(typeof(Robot));
+		parts.debrisLeg = Placeholder("DebrisLeg");
+		parts.debrisTorso = Placeholder("DebrisTorso");
+		parts.debrisHead = Placeholder("DebrisHead");
+		((ControlScript)Make("_Controller", null).AddComponent(typeof(ControlScript))).prefab = Engine.Prefab(robot);
+	}
+
+	static void Test () {
+		Test2 test = (Test2)Make("Test", null).AddComponent(typeof(Test2));
+		test.prefab = Placeholder("Player");
+		test.debris = Placeholder("Piece");
 	}
 }
