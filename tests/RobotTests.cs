@@ -84,12 +84,13 @@ public class RobotTests {
 		Frames(10, "up");
 		Assert.True(Robot().gameObject.GetComponent(typeof(Animation)) is Animation clips && clips.isPlaying && clips["walk"].time > 0);
 		Assert.Equal(-1.2f, Robot().position.x, 3);
-		Frames(75, "right");
-		Assert.Equal(180, Robot().eulerAngles.y, 2);
+		Frames(25, "right");
+		Assert.Equal(60, Robot().eulerAngles.y, 2);
 		Frames(10, "up");
-		Assert.Equal(0, Robot().position.x, 3);
+		Assert.Equal(-1.8f, Robot().position.x, 3);
+		Assert.Equal(1.039f, Robot().position.z, 3);
 		Frames(45, "left");
-		Assert.Equal(72, Robot().eulerAngles.y, 2);
+		Assert.Equal(312, Robot().eulerAngles.y, 2);
 	}
 
 	[Fact]
