@@ -1,6 +1,5 @@
 // Unity's part: builds a scene of src/'s scripts on the engine stand-in and runs it on typed commands.
 using System;
-using System.Linq;
 using UnityEngine;
 
 public static class Scenes {
@@ -20,7 +19,7 @@ public static class Scenes {
 			Engine.Frame();
 			return;
 		}
-		int count = 1;
+		int count;
 		if (words.Length > 0 && int.TryParse(words[^1], out count))
 			words = words[..^1];
 		else

@@ -67,7 +67,7 @@ public static class Engine {
 	}
 
 	internal static IEnumerable<T> Live<T> () where T : Component {
-		return scene.Where(o => o.active).SelectMany(o => o.components).OfType<T>().ToList().Where(c => !c.destroyed && c.gameObject.active);
+		return scene.SelectMany(o => o.components).OfType<T>().ToList().Where(c => !c.destroyed && c.gameObject.active);
 	}
 
 	internal static void Begin (MonoBehaviour owner, IEnumerator body) {
