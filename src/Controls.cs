@@ -8,13 +8,13 @@ using UnityEngine;
 
 public class Controls : MonoBehaviour {
 
-	private float sp;
+	private float spRot;
 
 
 
 	public Controls () {
 
-		sp = 120;
+		spRot = 120;
 
 	}
 
@@ -24,11 +24,11 @@ public class Controls : MonoBehaviour {
 
 		if (Input.GetKey(KeyCode.RightArrow))
 
-			transform.Rotate(Vector3.up * Time.smoothDeltaTime * sp);
+			transform.Rotate(Vector3.up * Time.smoothDeltaTime * spRot);
 
 		else if (Input.GetKey(KeyCode.LeftArrow))
 
-			transform.Rotate(Vector3.up * Time.smoothDeltaTime * sp * -1);
+			transform.Rotate(Vector3.up * Time.smoothDeltaTime * spRot * -1);
 
 		if (Input.GetKey(KeyCode.UpArrow))
 

@@ -20,7 +20,7 @@ public class InstantiateControl : MonoBehaviour {
 
 	private int selectionWheel;
 
-	private Vector3 selectionPos2 = new Vector3(0, -3, 3);
+	private Vector3 selectionOffset = new Vector3(0, -3, 3);
 
 	private Vector3 selectionPos;
 
@@ -172,7 +172,7 @@ public class InstantiateControl : MonoBehaviour {
 
 	public void Init () {
 
-		selectionPos = (Camera.main).transform.position + selectionPos2;
+		selectionPos = (Camera.main).transform.position + selectionOffset;
 
 		selectionBody = 0;
 

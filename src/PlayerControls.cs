@@ -22,7 +22,7 @@ public class PlayerControls : MonoBehaviour {
 
 	private bool playerHasControl;
 
-	private InstantiateControl cIC;
+	private InstantiateControl instantiateControl;
 
 
 
@@ -46,7 +46,7 @@ public class PlayerControls : MonoBehaviour {
 
 	public void Start () {
 
-		cIC = (InstantiateControl)(GameObject.Find("_Controller")).GetComponent(typeof(InstantiateControl));
+		instantiateControl = (InstantiateControl)(GameObject.Find("_Controller")).GetComponent(typeof(InstantiateControl));
 
 	}
 
@@ -158,7 +158,7 @@ public class PlayerControls : MonoBehaviour {
 
 		Destroy(gameObject);
 
-		cIC.NewPlayer();
+		instantiateControl.NewPlayer();
 
 	}
 

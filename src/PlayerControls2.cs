@@ -22,7 +22,7 @@ public class PlayerControls2 : MonoBehaviour {
 
 	private bool playerHasControl;
 
-	private InstantiateControl cIC;
+	private InstantiateControl instantiateControl;
 
 
 
@@ -46,7 +46,7 @@ public class PlayerControls2 : MonoBehaviour {
 
 	public void Start () {
 
-		cIC = (InstantiateControl)(GameObject.Find("_Controller")).GetComponent(typeof(InstantiateControl));
+		instantiateControl = (InstantiateControl)(GameObject.Find("_Controller")).GetComponent(typeof(InstantiateControl));
 
 	}
 
@@ -54,7 +54,7 @@ public class PlayerControls2 : MonoBehaviour {
 
 	public void Update () {
 
-		if ((playerHasControl == true) && (cIC.GetGui() == false)) {
+		if ((playerHasControl == true) && (instantiateControl.GetGui() == false)) {
 
 			transform.Translate(Vector3.forward * spCur * Time.smoothDeltaTime);
 
@@ -98,9 +98,9 @@ public class PlayerControls2 : MonoBehaviour {
 
 				Destroy(rigidbody);
 
-				GameObject box = (transform.Find("Body")).gameObject;
+				GameObject body = (transform.Find("Body")).gameObject;
 
-				box.AddComponent(typeof(Rigidbody));
+				body.AddComponent(typeof(Rigidbody));
 
 				GameObject wheel1 = (transform.Find("Wheel1")).gameObject;
 
@@ -144,13 +144,13 @@ public class PlayerControls2 : MonoBehaviour {
 
 	public IEnumerator NewPlayer () {
 
-		GameObject box;
+		GameObject body;
 
 		Rigidbody r;
 
-		box = (transform.Find("Body")).gameObject;
+		body = (transform.Find("Body")).gameObject;
 
-		r = (Rigidbody)(box.GetComponent(typeof(Rigidbody)));
+		r = (Rigidbody)(body.GetComponent(typeof(Rigidbody)));
 
 		yield return new WaitForSeconds (0.5f);
 
@@ -162,13 +162,13 @@ public class PlayerControls2 : MonoBehaviour {
 
 		Destroy(r);
 
-		(box.transform).name = "Debris";
+		(body.transform).name = "Debris";
 
 		transform.DetachChildren();
 
 		Destroy(gameObject);
 
-		cIC.ShowGui();
+		instantiateControl.ShowGui();
 
 	}
 
