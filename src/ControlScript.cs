@@ -29,7 +29,7 @@ public class ControlScript : MonoBehaviour {
 
 	public void OnGUI () {
 
-		if (((player.transform).name == "Debris") && GUI.Button(new Rect(20, 20, 80, 20), "New robot") == true) {
+		if (player.transform.name == "Debris" && GUI.Button(new Rect(20, 20, 80, 20), "New robot") == true) {
 
 			Destroy(player);
 
@@ -61,7 +61,7 @@ public class ControlScript : MonoBehaviour {
 
 		form.AddField("action", "delete");
 
-		www = new WWW(url, (form));
+		www = new WWW(url, form);
 
 		yield return www;
 

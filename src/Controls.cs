@@ -36,15 +36,15 @@ public class Controls : MonoBehaviour {
 
 		if (Input.GetKey("space")) {
 
-			GameObject leg1 = (transform.Find("Leg1")).gameObject;
+			GameObject leg1 = transform.Find("Leg1").gameObject;
 
-			GameObject leg2 = (transform.Find("Leg2")).gameObject;
+			GameObject leg2 = transform.Find("Leg2").gameObject;
 
 			Destroy(leg1);
 
 			Destroy(leg2);
 
-			GameObject cube = (transform.Find("Cube")).gameObject;
+			GameObject cube = transform.Find("Cube").gameObject;
 
 			cube.AddComponent(typeof(Rigidbody));
 

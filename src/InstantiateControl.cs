@@ -172,7 +172,7 @@ public class InstantiateControl : MonoBehaviour {
 
 	public void Init () {
 
-		selectionPos = (Camera.main).transform.position + selectionOffset;
+		selectionPos = Camera.main.transform.position + selectionOffset;
 
 		selectionBody = 0;
 
@@ -236,9 +236,9 @@ public class InstantiateControl : MonoBehaviour {
 
 		wheels.AddComponent(typeof(Rigidbody));
 
-		(body.transform).name = "Body";
+		body.transform.name = "Body";
 
-		(wheels.transform).name = "Player";
+		wheels.transform.name = "Player";
 
 	}
 

@@ -16,7 +16,7 @@ public class Leg : MonoBehaviour {
 
 	public void Start () {
 
-		if (((transform).name == "Leg1")) 
+		if (transform.name == "Leg1")
 
 			animation["walk"].time = animation["walk"].length / 2;
 
@@ -42,7 +42,7 @@ public class Leg : MonoBehaviour {
 
 			animation.Play("idle");
 
-			if (((transform).name == "Leg1")) 
+			if (transform.name == "Leg1")
 
 				animation["walk"].time = animation["walk"].length / 2;
 

@@ -46,7 +46,7 @@ public class PlayerControls : MonoBehaviour {
 
 	public void Start () {
 
-		instantiateControl = (InstantiateControl)(GameObject.Find("_Controller")).GetComponent(typeof(InstantiateControl));
+		instantiateControl = (InstantiateControl)GameObject.Find("_Controller").GetComponent(typeof(InstantiateControl));
 
 	}
 
@@ -100,11 +100,11 @@ public class PlayerControls : MonoBehaviour {
 
 				Destroy(rigidbody);
 
-				GameObject box = (transform.Find("Box")).gameObject;
+				GameObject box = transform.Find("Box").gameObject;
 
 				box.AddComponent(typeof(Rigidbody));
 
-				GameObject wheels = (transform.Find("Wheels")).gameObject;
+				GameObject wheels = transform.Find("Wheels").gameObject;
 
 				Destroy(wheels);
 
@@ -124,7 +124,7 @@ public class PlayerControls : MonoBehaviour {
 
 		RaycastHit hit;
 
-		if ((Physics.Raycast(transform.position, -Vector3.up, out hit) == true)) {
+		if (Physics.Raycast(transform.position, -Vector3.up, out hit) == true) {
 
 		}
 
@@ -138,13 +138,13 @@ public class PlayerControls : MonoBehaviour {
 
 		Rigidbody r;
 
-		box = (transform.Find("Box")).gameObject;
+		box = transform.Find("Box").gameObject;
 
-		r = (Rigidbody)(box.GetComponent(typeof(Rigidbody)));
+		r = (Rigidbody)box.GetComponent(typeof(Rigidbody));
 
 		yield return new WaitForSeconds (0.5f);
 
-		while ((r.velocity.magnitude > 0.01f)) {
+		while (r.velocity.magnitude > 0.01f) {
 
 			yield return null;
 
@@ -152,7 +152,7 @@ public class PlayerControls : MonoBehaviour {
 
 		Destroy(r);
 
-		(box.transform).name = "Debris";
+		box.transform.name = "Debris";
 
 		transform.DetachChildren();
 

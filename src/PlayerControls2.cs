@@ -46,7 +46,7 @@ public class PlayerControls2 : MonoBehaviour {
 
 	public void Start () {
 
-		instantiateControl = (InstantiateControl)(GameObject.Find("_Controller")).GetComponent(typeof(InstantiateControl));
+		instantiateControl = (InstantiateControl)GameObject.Find("_Controller").GetComponent(typeof(InstantiateControl));
 
 	}
 
@@ -98,17 +98,17 @@ public class PlayerControls2 : MonoBehaviour {
 
 				Destroy(rigidbody);
 
-				GameObject body = (transform.Find("Body")).gameObject;
+				GameObject body = transform.Find("Body").gameObject;
 
 				body.AddComponent(typeof(Rigidbody));
 
-				GameObject wheel1 = (transform.Find("Wheel1")).gameObject;
+				GameObject wheel1 = transform.Find("Wheel1").gameObject;
 
-				GameObject wheel2 = (transform.Find("Wheel2")).gameObject;
+				GameObject wheel2 = transform.Find("Wheel2").gameObject;
 
-				GameObject wheel3 = (transform.Find("Wheel3")).gameObject;
+				GameObject wheel3 = transform.Find("Wheel3").gameObject;
 
-				GameObject wheel4 = (transform.Find("Wheel4")).gameObject;
+				GameObject wheel4 = transform.Find("Wheel4").gameObject;
 
 				Destroy(wheel1);
 
@@ -134,7 +134,7 @@ public class PlayerControls2 : MonoBehaviour {
 
 		RaycastHit hit;
 
-		if ((Physics.Raycast(transform.position, -Vector3.up, out hit) == true)) {
+		if (Physics.Raycast(transform.position, -Vector3.up, out hit) == true) {
 
 		}
 
@@ -148,13 +148,13 @@ public class PlayerControls2 : MonoBehaviour {
 
 		Rigidbody r;
 
-		body = (transform.Find("Body")).gameObject;
+		body = transform.Find("Body").gameObject;
 
-		r = (Rigidbody)(body.GetComponent(typeof(Rigidbody)));
+		r = (Rigidbody)body.GetComponent(typeof(Rigidbody));
 
 		yield return new WaitForSeconds (0.5f);
 
-		while ((r.velocity.magnitude > 0.01f)) {
+		while (r.velocity.magnitude > 0.01f) {
 
 			yield return null;
 
@@ -162,7 +162,7 @@ public class PlayerControls2 : MonoBehaviour {
 
 		Destroy(r);
 
-		(body.transform).name = "Debris";
+		body.transform.name = "Debris";
 
 		transform.DetachChildren();
 
