@@ -202,7 +202,6 @@ public class Robot : MonoBehaviour {
 		debrisObjects.Clear();
 		
 		var w = new WWW(url);
-		var prog = w.progress;
 		yield return w;
         if (w.error != null)
             print(w.error);
