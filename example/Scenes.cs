@@ -86,10 +86,10 @@ public static class Scenes {
 		Make("Head", robot, typeof(Renderer)).transform.position = new Vector3(0, 3, 0);
 		Make("LegL", robot, typeof(Renderer)).transform.position = new Vector3(-0.5f, 1, 0);
 		Make("LegR", robot, typeof(Renderer)).transform.position = new Vector3(0.5f, 1, 0);
-		Robot parts = (Robot)robot.AddComponent(typeof(Robot));
-		parts.debrisLeg = Placeholder("DebrisLeg");
-		parts.debrisTorso = Placeholder("DebrisTorso");
-		parts.debrisHead = Placeholder("DebrisHead");
+		Robot script = (Robot)robot.AddComponent(typeof(Robot));
+		script.debrisLeg = Placeholder("DebrisLeg");
+		script.debrisTorso = Placeholder("DebrisTorso");
+		script.debrisHead = Placeholder("DebrisHead");
 		((ControlScript)Make("_Controller", null).AddComponent(typeof(ControlScript))).prefab = Engine.Prefab(robot);
 	}
 
